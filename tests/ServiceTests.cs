@@ -3,6 +3,8 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using FenbeLor;
+using FenbeLor.Stubs;
+using Microsoft.Win32;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,6 +13,8 @@ namespace FenbeLor.Tests
 {
 	public class ServiceTests
 	{
+		private const string ServiceKey = "HKEY_LOCAL_MACHINE\\SOFTWARE\\Fenlario\\Fenlario PC Suite";
+
 		[Fact]
 		public void ConnectChecksItsArguments()
 		{
@@ -72,6 +76,69 @@ namespace FenbeLor.Tests
 						Assert.Equal(expected, (int)entry.Value);
 					}
 				}
+			}
+		}
+
+		private static void ConnectPlain(bool startServer)
+		{
+			FenlarioDeviceService.Connect(Guid.NewGuid(), "t", new Version(1, 0), false, startServer, delegate { return true; }, delegate { }, null, null);
+		}
+
+		[Fact]
+		public void ConnectRules()
+		{
+			Assert.Equal("Fenlario Device Service is not running", Assert.Throws<FenlarioAPIException>(() => ConnectPlain(false)).Message);
+			Assert.Null(Registry.GetValue(ServiceKey, "ServerExecutable", null));
+			Assert.Equal("Unable to start Fenlario Device Service - registry key missing", Assert.Throws<FenlarioAPIException>(() => ConnectPlain(true)).Message);
+			try
+			{
+				Registry.SetValue(ServiceKey, "ServerExecutable", "/nonexistent/FenlarioDeviceService.exe");
+				Assert.Equal("Fenlario Device Service executable not found (/nonexistent/FenlarioDeviceService.exe)", Assert.Throws<FenlarioAPIException>(() => ConnectPlain(true)).Message);
+			}
+			finally
+			{
+				Registry.LocalMachine.DeleteSubKeyTree("SOFTWARE\\Fenlario", false);
+			}
+			using (Session session = new Session())
+			{
+				Assert.Equal("Only one server connection per client is allowed", Assert.Throws<FenlarioAPIException>(() => session.Connect()).Message);
+				FenlarioDeviceService.Disconnect();
+				Assert.Throws<FenlarioAPIException>(() => FenlarioDeviceService.GetVersion());
+				session.Attached.Reset();
+				session.Connect();
+				Assert.True(session.Attached.WaitOne(5000));
+				Assert.Equal(session.Service.GetVersion(), FenlarioDeviceService.GetVersion());
+			}
+		}
+
+		[Fact]
+		public void ServiceCallsReachTheService()
+		{
+			using (Session session = new Session())
+			{
+				Assert.Equal(new Version(1, 0, 0, 0), FenlarioDeviceService.GetVersion());
+				int handle = session.Service.ClientHandleOf("tests");
+				FenlarioDeviceService.SetSoftphoneAvailable(true);
+				Assert.True(session.Service.IsSoftphoneAvailable(handle));
+				FenlarioDeviceService.SetSoftphoneAvailable(false);
+				Assert.False(session.Service.IsSoftphoneAvailable(handle));
+				FenlarioDeviceService.OpenDeviceServiceWindow();
+				Assert.True(session.Service.WindowOpened);
+			}
+		}
+
+		[Fact]
+		public void ServiceNotificationsReachTheirHandlers()
+		{
+			using (Session session = new Session())
+			{
+				Assert.Equal(1, session.AttachedHandle);
+				Assert.True(session.Service.AskIsAlive(session.Service.ClientHandleOf("tests")));
+				session.Service.UnplugHeadset();
+				session.Service.PlugInHeadset();
+				session.Service.Stop();
+				session.Service = null;
+				Assert.Equal(new string[] { "attached 1", "alive", "detached 1", "attached 1", "shutdown True" }, session.Told.ToArray());
 			}
 		}
 	}
