@@ -81,7 +81,7 @@ namespace FenbeLor.Stubs
 		/// <summary>
 		/// The child device (the audio shoe), null when there is none.
 		/// </summary>
-		public StandInDevice Child;
+		internal StandInDevice Child;
 
 		/// <summary>
 		/// The softphone capabilities a client last set.
@@ -196,14 +196,7 @@ namespace FenbeLor.Stubs
 		/// </summary>
 		public bool IsParameterSupported(int parameterId)
 		{
-			foreach (Parameter parameter in parameters)
-			{
-				if (parameter.attributes.id == parameterId)
-				{
-					return true;
-				}
-			}
-			return false;
+			return Lookup(parameterId) != null;
 		}
 
 		/// <summary>
@@ -462,7 +455,7 @@ namespace FenbeLor.Stubs
 		}
 
 
-		private Parameter Find(int parameterId)
+		private Parameter Lookup(int parameterId)
 		{
 			foreach (Parameter parameter in parameters)
 			{
@@ -471,7 +464,17 @@ namespace FenbeLor.Stubs
 					return parameter;
 				}
 			}
-			throw new UnsupportedParameterException(parameterId, "Unsupported parameter " + parameterId);
+			return null;
+		}
+
+		private Parameter Find(int parameterId)
+		{
+			Parameter parameter = Lookup(parameterId);
+			if (parameter == null)
+			{
+				throw new UnsupportedParameterException(parameterId, "Unsupported parameter " + parameterId);
+			}
+			return parameter;
 		}
 
 		private Parameter Find(int parameterId, DataType dataType)
