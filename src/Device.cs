@@ -479,9 +479,7 @@ namespace FenbeLor
 			// before anything is sent to the device. Two empty arrays pass this check.
 			if (parameterIds.Length != values.Length)
 			{
-				// The message text contains an unbalanced closing parenthesis. Leave it as it is
-				// if callers compare against it.
-				throw new ArgumentException("parameterIds.Length != values.Length)");
+				throw new ArgumentException("parameterIds.Length != values.Length");
 			}
 
 			deviceInterface.SetParameters(clientHandle, parameterIds, values);

@@ -190,12 +190,12 @@ namespace FenbeLor
 				FenlarioDeviceService.localIsAliveHandler = null;
 				FenlarioDeviceService.localShutdownEventHandler = null;
 				FenlarioDeviceService.serverInterface.DetachClient(FenlarioDeviceService.clientHandle);
-				FenlarioDeviceService.clientHandle = -1;
 				FenlarioDeviceService.serverInterface = null;
 			}
 			catch (Exception)
 			{
 			}
+			FenlarioDeviceService.clientHandle = -1;
 			FenlarioDeviceService.deviceAttachedEventHelper = null;
 			FenlarioDeviceService.deviceDetachedEventHelper = null;
 			FenlarioDeviceService.isAliveHelper = null;

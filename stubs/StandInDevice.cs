@@ -284,7 +284,7 @@ namespace FenbeLor.Stubs
 		}
 
 		/// <summary>
-		/// Sets a binary parameter, reporting progress; nothing is kept when the handler stops the transfer.
+		/// Sets a binary parameter, reporting progress; nothing is kept when the handler stops the transfer before it completes.
 		/// </summary>
 		public void SetParameter(int clientHandle, int parameterId, byte[] data, ProgressEventHandler progressEvent)
 		{
@@ -348,7 +348,7 @@ namespace FenbeLor.Stubs
 		}
 
 		/// <summary>
-		/// Reads a binary parameter, reporting progress; null when the handler stops the transfer.
+		/// Reads a binary parameter, reporting progress; null when the handler stops the transfer before it completes.
 		/// </summary>
 		public byte[] GetBinaryParameter(int parameterId, ProgressEventHandler progressEvent)
 		{
@@ -545,7 +545,7 @@ namespace FenbeLor.Stubs
 			for (int step = 1; step <= 4; step++)
 			{
 				TransferStatus status = step == 4 ? TransferStatus.TransferCompleted : TransferStatus.TransferOngoing;
-				if (progressEvent != null && !progressEvent(step * 25, totalBytes * step / 4, totalBytes, status))
+				if (progressEvent != null && !progressEvent(step * 25, totalBytes * step / 4, totalBytes, status) && status == TransferStatus.TransferOngoing)
 				{
 					return false;
 				}

@@ -122,7 +122,7 @@ namespace FenbeLor.Tests
 				Device device = session.Device;
 				Assert.Equal("parameterIds", Assert.Throws<ArgumentNullException>(() => device.SetParameters(null, new object[0])).ParamName);
 				Assert.Equal("values", Assert.Throws<ArgumentNullException>(() => device.SetParameters(new int[0], null)).ParamName);
-				Assert.Throws<ArgumentException>(() => device.SetParameters(new int[] { Mute }, new object[0]));
+				Assert.Equal("parameterIds.Length != values.Length", Assert.Throws<ArgumentException>(() => device.SetParameters(new int[] { Mute }, new object[0])).Message);
 				Assert.Equal("data", Assert.Throws<ArgumentNullException>(() => device.SetParameter(Firmware, null, null)).ParamName);
 				Assert.Equal("parameterEventHandler", Assert.Throws<ArgumentNullException>(() => device.SetParameterEventListener(null)).ParamName);
 				Assert.Equal("deviceAttachedEventHandler", Assert.Throws<ArgumentNullException>(() => device.SetDeviceAttachedDetachedEventListeners(null, delegate { })).ParamName);
@@ -169,6 +169,10 @@ namespace FenbeLor.Tests
 				percents.Clear();
 				Assert.Equal(new byte[] { 9 }, device.GetBinaryParameter(Firmware, delegate(int percent, int bytesDone, int totalBytes, TransferStatus status) { percents.Add(percent); return true; }));
 				Assert.Equal(4, percents.Count);
+				device.SetParameter(Firmware, new byte[] { 5 }, delegate(int percent, int bytesDone, int totalBytes, TransferStatus status) { return status == TransferStatus.TransferOngoing; });
+				Assert.Equal(new byte[] { 5 }, device.GetBinaryParameter(Firmware, null));
+				device.SetParameter(Firmware, new byte[] { 6 }, delegate(int percent, int bytesDone, int totalBytes, TransferStatus status) { return percent < 50; });
+				Assert.Equal(new byte[] { 5 }, device.GetBinaryParameter(Firmware, null));
 			}
 		}
 

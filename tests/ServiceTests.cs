@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
 using FenbeLor;
 using FenbeLor.Stubs;
 using Microsoft.Win32;
@@ -108,6 +109,27 @@ namespace FenbeLor.Tests
 				session.Connect();
 				Assert.True(session.Attached.WaitOne(5000));
 				Assert.Equal(session.Service.GetVersion(), FenlarioDeviceService.GetVersion());
+			}
+			// Disconnected after the service stopped, then connected again to a restarted one: a device
+			// opened from the attached handler, told before Connect returns, takes the new client handle.
+			bool handlerFirst = false;
+			for (int attempt = 0; attempt < 20 && !handlerFirst; attempt++)
+			{
+				StandInService service = StandInService.Start();
+				ConnectPlain(false);
+				service.Stop();
+				FenlarioDeviceService.Disconnect();
+				service = StandInService.Start();
+				int other = service.AttachClient(Guid.NewGuid(), "other", new Version(1, 0), false, delegate { return true; }, delegate { }, null, null);
+				bool returned = false;
+				ManualResetEvent locked = new ManualResetEvent(false);
+				FenlarioDeviceService.Connect(Guid.NewGuid(), "t", new Version(1, 0), false, false, delegate { return true; }, delegate { },
+					delegate(DeviceAttachedEventArgs e) { handlerFirst = !returned; FenlarioDeviceService.OpenDevice(e.deviceHandle).Lock(); locked.Set(); }, null);
+				returned = true;
+				Assert.True(locked.WaitOne(5000));
+				Assert.False(service.OpenDevice(other, 1).Lock(other));
+				FenlarioDeviceService.Disconnect();
+				service.Stop();
 			}
 		}
 
