@@ -58,18 +58,18 @@ namespace FenbeLor
 				{
 					throw new FenlarioAPIException("Fenlario Device Service is not running");
 				}
-				string text = (string)Registry.GetValue(PCSUITE_REGISTRY_KEY, SERVEREXE_REGISTRY_VALUE, "");
-				if (string.IsNullOrEmpty(text))
+				string serverExecutable = (string)Registry.GetValue(PCSUITE_REGISTRY_KEY, SERVEREXE_REGISTRY_VALUE, "");
+				if (string.IsNullOrEmpty(serverExecutable))
 				{
 					throw new FenlarioAPIException("Unable to start Fenlario Device Service - registry key missing");
 				}
-				if (File.Exists(text))
+				if (File.Exists(serverExecutable))
 				{
 					try
 					{
 						Process process = new Process();
-						process.StartInfo.FileName = text;
-						process.StartInfo.WorkingDirectory = Path.GetDirectoryName(text);
+						process.StartInfo.FileName = serverExecutable;
+						process.StartInfo.WorkingDirectory = Path.GetDirectoryName(serverExecutable);
 						process.Start();
 					}
 					catch (Exception)
@@ -77,14 +77,14 @@ namespace FenbeLor
 						throw new FenlarioAPIException("Unable to launch Fenlario Device Service");
 					}
 					Thread.Sleep(3000);
-					bool flag = false;
+					bool serviceStarted = false;
 					for (int i = 0; i < 5; i++)
 					{
 						try
 						{
-							Mutex mutex2 = Mutex.OpenExisting("Fenlario_GNDeviceService", System.Security.AccessControl.MutexRights.ReadPermissions);
-							mutex2.Close();
-							flag = true;
+							Mutex mutex = Mutex.OpenExisting("Fenlario_GNDeviceService", System.Security.AccessControl.MutexRights.ReadPermissions);
+							mutex.Close();
+							serviceStarted = true;
 							break;
 						}
 						catch (Exception)
@@ -92,24 +92,24 @@ namespace FenbeLor
 							Thread.Sleep(1500);
 						}
 					}
-					if (!flag)
+					if (!serviceStarted)
 					{
 						throw new FenlarioAPIException("Unable to start Fenlario Device Service. Timeout occurred");
 					}
 				}
 				else
 				{
-					throw new FenlarioAPIException("Fenlario Device Service executable not found (" + text + ")");
+					throw new FenlarioAPIException("Fenlario Device Service executable not found (" + serverExecutable + ")");
 				}
 			}
-			bool flag2 = false;
+			bool serviceInitialized = false;
 			for (int j = 0; j < 10; j++)
 			{
 				try
 				{
-					Mutex mutex3 = Mutex.OpenExisting("Fenlario_GNDeviceServiceInitialized", System.Security.AccessControl.MutexRights.ReadPermissions);
-					mutex3.Close();
-					flag2 = true;
+					Mutex mutex = Mutex.OpenExisting("Fenlario_GNDeviceServiceInitialized", System.Security.AccessControl.MutexRights.ReadPermissions);
+					mutex.Close();
+					serviceInitialized = true;
 				}
 				catch (Exception)
 				{
@@ -118,18 +118,18 @@ namespace FenbeLor
 				}
 				break;
 			}
-			if (!flag2)
+			if (!serviceInitialized)
 			{
 				throw new FenlarioAPIException("Fenlario Device Service did not initialize. Timeout occurred");
 			}
 			try
 			{
-				IDictionary dictionary = new Hashtable();
-				dictionary["portName"] = "HectorCallbackIPC_" + Guid.NewGuid().ToString();
+				IDictionary properties = new Hashtable();
+				properties["portName"] = "HectorCallbackIPC_" + Guid.NewGuid().ToString();
 				BinaryClientFormatterSinkProvider clientSinkProvider = new BinaryClientFormatterSinkProvider();
-				BinaryServerFormatterSinkProvider binaryServerFormatterSinkProvider = new BinaryServerFormatterSinkProvider();
-				binaryServerFormatterSinkProvider.TypeFilterLevel = TypeFilterLevel.Low;
-				FenlarioDeviceService.channel = new IpcChannel(dictionary, clientSinkProvider, binaryServerFormatterSinkProvider);
+				BinaryServerFormatterSinkProvider serverSinkProvider = new BinaryServerFormatterSinkProvider();
+				serverSinkProvider.TypeFilterLevel = TypeFilterLevel.Low;
+				FenlarioDeviceService.channel = new IpcChannel(properties, clientSinkProvider, serverSinkProvider);
 				ChannelServices.RegisterChannel(FenlarioDeviceService.channel, false);
 				Thread.Sleep(200);
 				FenlarioDeviceService.serverInterface = (IDeviceService)Activator.GetObject(typeof(IDeviceService), "ipc://HectorIPC/FenlarioAPI_V1.rem");
@@ -173,8 +173,7 @@ namespace FenbeLor
 					ChannelServices.UnregisterChannel(FenlarioDeviceService.channel);
 					FenlarioDeviceService.channel = null;
 				}
-				FenlarioAPIException ex = new FenlarioAPIException("Unable to connect to Fenlario Device Service", innerException);
-				throw ex;
+				throw new FenlarioAPIException("Unable to connect to Fenlario Device Service", innerException);
 			}
 		}
 		public static void Disconnect()
