@@ -438,14 +438,14 @@ namespace FenbeLor
 			{
 				// The caller's handler is attached only for the duration of the transfer. Removing
 				// it afterwards stops any late callbacks from the helper from reaching the caller.
-				ProgressEventHelper wrapper = new ProgressEventHelper();
+				ProgressEventHelper progressEventHelper = new ProgressEventHelper();
 				ProgressEventHandler handler = new ProgressEventHandler(progressEvent.Invoke);
-				wrapper.ProgressWrapper += handler;
-				ProgressEventHandler helper = new ProgressEventHandler(wrapper.OnProgress);
+				progressEventHelper.ProgressWrapper += handler;
+				ProgressEventHandler localProgressEventHandler = new ProgressEventHandler(progressEventHelper.OnProgress);
 				// This call blocks until the transfer returns. Progress callbacks arrive through
 				// the helper while it runs.
-				deviceInterface.SetParameter(clientHandle, parameterId, data, helper);
-				wrapper.ProgressWrapper -= handler;				
+				deviceInterface.SetParameter(clientHandle, parameterId, data, localProgressEventHandler);
+				progressEventHelper.ProgressWrapper -= handler;				
 			}
 			else
 			{
@@ -533,12 +533,12 @@ namespace FenbeLor
 			{
 				// Same attach, transfer, detach sequence as the binary setter. The handler sees
 				// progress only while this read runs.
-				ProgressEventHelper wrapper = new ProgressEventHelper();
+				ProgressEventHelper progressEventHelper = new ProgressEventHelper();
 				ProgressEventHandler handler = new ProgressEventHandler(progressEvent.Invoke);
-				wrapper.ProgressWrapper += handler;
-				ProgressEventHandler helper = new ProgressEventHandler(wrapper.OnProgress);
-				data = deviceInterface.GetBinaryParameter(parameterId, helper);
-				wrapper.ProgressWrapper -= handler;
+				progressEventHelper.ProgressWrapper += handler;
+				ProgressEventHandler localProgressEventHandler = new ProgressEventHandler(progressEventHelper.OnProgress);
+				data = deviceInterface.GetBinaryParameter(parameterId, localProgressEventHandler);
+				progressEventHelper.ProgressWrapper -= handler;
 			}
 			else
 			{
